@@ -25,7 +25,7 @@ namespace ZalvaTra.UI.Views
         {
             var rowStyle = new Style(typeof(StackLayout));
             rowStyle.Setters.Add(new Setter { Property = StackLayout.OrientationProperty, Value = StackOrientation.Horizontal });
-            rowStyle.Setters.Add(new Setter { Property = Layout.PaddingProperty, Value = new Thickness(20, 10) });
+            rowStyle.Setters.Add(new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(20, 10) });
             rowStyle.Setters.Add(new Setter { Property = TouchEffect.NativeAnimationProperty, Value = true });
 
             var imageStyle = new Style(typeof(Image));
