@@ -25,13 +25,12 @@ public class Phone : SynchronizationContext, IPlatformServices, ISystemResources
 
     public Phone()
     {
-        SetSynchronizationContext(this);
         Device.PlatformServices = this;
         DependencyService.RegisterSingleton<ISystemResourcesProvider>(this);
         MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => dialog = alert);
         MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, sheet) => dialog = sheet);
         new App().MainPage.IsPlatformEnabled = true;
-        Settle();
+        Input("");
     }
 
     public static void Main()
@@ -49,6 +48,7 @@ public class Phone : SynchronizationContext, IPlatformServices, ISystemResources
     /// <summary>A number taps the item of the last screen, "N text" types into it, "back" goes back.</summary>
     public void Input(string line)
     {
+        SetSynchronizationContext(this);
         var words = line.Trim().Split(new[] { ' ' }, 2);
         if (words[0] == "back" && dialog == null && Shell.Current.Navigation.NavigationStack.Count > 1)
             Shell.Current.Navigation.PopAsync();

@@ -8,9 +8,17 @@ namespace Xamarin.CommunityToolkit.Converters;
 
 public abstract class ValueConverterExtension : IValueConverter, IMarkupExtension<IValueConverter>
 {
-    public abstract object Convert(object value, Type targetType, object parameter, CultureInfo culture);
+    private readonly Func<object, bool> convert;
 
-    public virtual object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
+    protected ValueConverterExtension(Func<object, bool> convert) => this.convert = convert;
+
+    protected static bool IsNullOrEmpty(object value) => value == null || value as string == "";
+
+    protected static bool HasItems(object value) => (value as IEnumerable)?.GetEnumerator().MoveNext() == true;
+
+    public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => convert(value);
+
+    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
         throw new NotSupportedException();
 
     public IValueConverter ProvideValue(IServiceProvider serviceProvider) => this;
@@ -20,31 +28,27 @@ public abstract class ValueConverterExtension : IValueConverter, IMarkupExtensio
 
 public class InvertedBoolConverter : ValueConverterExtension
 {
-    public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) => !(bool)value;
+    public InvertedBoolConverter() : base(value => !(bool)value) { }
 }
 
 public class IsNullOrEmptyConverter : ValueConverterExtension
 {
-    public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-        value == null || value is string text && text.Length == 0;
+    public IsNullOrEmptyConverter() : base(IsNullOrEmpty) { }
 }
 
-public class IsNotNullOrEmptyConverter : IsNullOrEmptyConverter
+public class IsNotNullOrEmptyConverter : ValueConverterExtension
 {
-    public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-        !(bool)base.Convert(value, targetType, parameter, culture);
+    public IsNotNullOrEmptyConverter() : base(value => !IsNullOrEmpty(value)) { }
 }
 
 public class ListIsNullOrEmptyConverter : ValueConverterExtension
 {
-    public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-        !((value as IEnumerable)?.GetEnumerator().MoveNext() ?? false);
+    public ListIsNullOrEmptyConverter() : base(value => !HasItems(value)) { }
 }
 
-public class ListIsNotNullOrEmptyConverter : ListIsNullOrEmptyConverter
+public class ListIsNotNullOrEmptyConverter : ValueConverterExtension
 {
-    public override object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-        !(bool)base.Convert(value, targetType, parameter, culture);
+    public ListIsNotNullOrEmptyConverter() : base(HasItems) { }
 }
 
 public enum MultiBindingCondition { All }

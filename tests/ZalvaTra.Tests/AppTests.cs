@@ -29,7 +29,8 @@ public class AppTests
     /// <summary>Taps, or types into, the first numbered item whose line holds the text.</summary>
     private void Tap(string text, string typed = "")
     {
-        var line = Screen.Split('\n').First(line => line.StartsWith("[") && line.Contains(text));
+        var screen = Screen;
+        var line = screen.Split('\n').FirstOrDefault(item => item.StartsWith("[") && item.Contains(text)) ?? throw new Exception($"No {text} in\n{screen}");
         phone.Input(line.Substring(1, line.IndexOf(']') - 1) + " " + typed);
     }
 
@@ -101,5 +102,93 @@ public class AppTests
     {
         Tap("tab ZalvaTra");
         Assert.Contains("Version 1.0.0", Screen);
+    }
+
+    [Fact]
+    public void PlusOpensAddingAndTheListShowsWhatWasAdded()
+    {
+        Assert.Contains("No saved timetables yet", Screen);
+        Tap("AddEntity");
+        Assert.Contains("== Add timetable", Screen);
+        phone.Input("back");
+        Add("Groups", "PZ-22-1");
+        Assert.Contains("] PZ-22-1", Screen);
+    }
+
+    [Fact]
+    public void AddingListsWhatCistSentAndKeepsIt()
+    {
+        Tap("AddEntity");
+        Assert.Contains("Nothing is stored yet", Screen);
+        Tap("UpdateFromCist");
+        Tap("Teachers");
+        Assert.Contains("Shevchenko", Screen);
+        phone.Input("back");
+        Tap("AddEntity");
+        Assert.Contains("PZ-22-1", Screen);
+    }
+
+    [Fact]
+    public void SearchFiltersByNameIgnoringCase()
+    {
+        Tap("AddEntity");
+        Tap("UpdateFromCist");
+        Tap("search", "ki");
+        Assert.Contains("KI-21-2", Screen);
+        Assert.DoesNotContain("PZ-22-1", Screen);
+        Tap("search", "xyz");
+        Assert.Contains("Nothing matches the search", Screen);
+    }
+
+    [Fact]
+    public void AddingTheSameTimetableTwiceIsRefused()
+    {
+        Add("Groups", "KI-21-1");
+        Add("Groups", "KI-21-1");
+        Assert.Contains("This timetable is saved already", Screen);
+        Tap("OK");
+        phone.Input("back");
+        Assert.Single(Screen.Split('\n'), line => line.Contains("KI-21-1"));
+    }
+
+    [Fact]
+    public void TappingARowSelectsItAlone()
+    {
+        Add("Groups", "KI-21-1");
+        Add("Teachers", "Kovalenko O. I.");
+        Tap("KI-21-1");
+        Tap("Kovalenko");
+        Restart();
+        Assert.Contains("█ | Kovalenko", Screen);
+        Assert.DoesNotContain("█ | KI-21-1", Screen);
+    }
+
+    [Fact]
+    public void UpdateStoresTheEventsAndTheTime()
+    {
+        Add("Groups", "KI-21-1");
+        Tap("icon F06B0");
+        Assert.Contains("KI-21-1 | " + DateTime.Now.ToString("d"), Screen);
+    }
+
+    [Fact]
+    public void UpdateAllUpdatesEveryTimetable()
+    {
+        Add("Groups", "KI-21-1");
+        Add("Rooms", "285");
+        Tap("UpdateAll");
+        Assert.Equal(2, Screen.Split('\n').Count(line => line.Contains(" | " + DateTime.Now.ToString("d"))));
+    }
+
+    [Fact]
+    public void UnreachableCistGetsAnAlertAndKeepsWhatWasStored()
+    {
+        Tap("AddEntity");
+        Tap("UpdateFromCist");
+        Environment.SetEnvironmentVariable("CIST_URL", "http://127.0.0.1:1");
+        Tap("UpdateFromCist");
+        Assert.Contains("The server can't be reached", Screen);
+        Tap("OK");
+        Assert.Contains("PZ-22-1", Screen);
     }
 }
