@@ -191,4 +191,72 @@ public class AppTests
         Tap("OK");
         Assert.Contains("PZ-22-1", Screen);
     }
+
+    [Fact]
+    public void LessonInfoCountsHeldEventsOfEachType()
+    {
+        Add("Groups", "KI-21-1");
+        Tap("icon F06B0");
+        Tap("icon F0493");
+        Tap("OOP");
+        Assert.Contains("Object-oriented programming (OOP)", Screen);
+        Assert.Contains("Lecture: 2 of 3 held\nLaboratory: 1 of 2 held", Screen);
+    }
+
+    [Fact]
+    public void MultiselectKeepsWhatTheCheckBoxesChose()
+    {
+        Add("Groups", "KI-21-1");
+        Add("Rooms", "285");
+        Tap("icon F0493");
+        Tap("Select multiple");
+        Tap("[ ]");
+        Tap("[ ]");
+        Tap("icon F0493");
+        Tap("Select multiple");
+        Restart();
+        Assert.Equal(2, Screen.Split('\n').Count(line => line.Contains("█")));
+    }
+
+    [Fact]
+    public void DeleteRemovesTheTimetableAndItsEvents()
+    {
+        Add("Groups", "KI-21-1");
+        Tap("icon F06B0");
+        Tap("icon F0493");
+        Tap("Delete");
+        Assert.Contains("No saved timetables yet", Screen);
+        Add("Groups", "KI-21-1");
+        Tap("icon F0493");
+        Assert.DoesNotContain("OOP", Screen);
+    }
+
+    [Fact]
+    public void DlLoginIsKeptUntilLogout()
+    {
+        Tap("tab ZalvaTra");
+        Tap("Other settings");
+        Tap("DL email", "Student@Example.edu");
+        Tap("Password", "dl-pass-2026");
+        Tap("Login");
+        Restart();
+        Tap("tab ZalvaTra");
+        Tap("Other settings");
+        Assert.Contains("Logged in as student@example.edu", Screen);
+        Tap("Logout");
+        Assert.Contains("DL email", Screen);
+    }
+
+    [Fact]
+    public void RefusedDlLoginGetsAnAlertAndSavesNothing()
+    {
+        Tap("tab ZalvaTra");
+        Tap("Other settings");
+        Tap("DL email", "student@example.edu");
+        Tap("Password", "wrong");
+        Tap("Login");
+        Assert.Contains("Wrong login or password", Screen);
+        Restart();
+        Assert.Null(DAL.Settings.SettingsRepository.Settings.DlWelvedorUser);
+    }
 }
