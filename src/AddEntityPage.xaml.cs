@@ -13,7 +13,7 @@ namespace ZalvaTra.UI.Views
 		/// Clearing selection lets the same row be tapped again; SelectedEntity binding still
 		/// receives it first.
 		/// </summary>
-		void Handle_ItemTapped(object sender, Xamarin.Forms.ItemTappedEventArgs e)
+		void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
 		{
 			(sender as ListView).SelectedItem = null;
 		}

@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 
 namespace ZalvaTra.UI.Views {
-    public partial class LessonInfoPage : global::Xamarin.Forms.ContentPage {
+    public partial class LessonInfoPage : ContentPage {
         /// <summary>
         /// Layout, bindings and translated headings are all declared in the XAML file.
         /// </summary>
